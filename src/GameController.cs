@@ -152,6 +152,7 @@ public class GameController : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(0.1f);
 		SA_Singleton<GooglePlayConnection>.instance.connect();
+		GameCenterManager.init();
 		yield return new WaitForSeconds(0.8f);
 		AN_ImmersiveModeProxy.enableImmersiveMode();
 	}
@@ -174,6 +175,8 @@ public class GameController : MonoBehaviour {
 			gamesPlayed++;
 			soundC.PlaySound("button2");
 			gameOver = false;
+			canGetExtraBall = true;
+			ballCount = 1;
 			activeGems = 0;
 			gemCounter = 0;
 			score = 0;

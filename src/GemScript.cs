@@ -47,6 +47,14 @@ public class GemScript : MonoBehaviour {
 
 	}
 
+	void OnTriggerEnter2D (Collider2D other) {
+		if(other.tag == "ball"){
+			PoolManager.Pools["MainPool"].Spawn(plusOne.transform, transform.position, Quaternion.identity);
+			gameC.GemCollected(1);
+			DestroyGem();
+		}
+	}
+
 	void DestroyGem () {
 		PoolManager.Pools["MainPool"].Spawn(explosion.transform, transform.position, Quaternion.identity);
 		PoolManager.Pools["MainPool"].Despawn(transform);

@@ -48,7 +48,7 @@ public class MonsterShop : MonoBehaviour {
 	}
 
 	void OnEnable (){
-
+		StartCoroutine("CheckVideoAds");
 	}
 
 	IEnumerator CheckVideoAds () {

@@ -79,8 +79,7 @@ public class SoundController : MonoBehaviour
 				audio.PlayOneShot(buySound);
 			} else {
 				if(subSoundC != null){
-					// A missing buy clip passes on a bounce request instead.
-					subSoundC.PlaySound("bounce");
+					subSoundC.PlaySound("buy");
 				}
 			}
 			break;
