@@ -152,8 +152,8 @@ public static class Scene
 		GameObject controller = Make("GameController");
 		controller.tag = "GameController";
 		GameController game = controller.AddComponent<GameController>();
-		controller.AddComponent<AdScript>();
 		BillingScript billing = controller.AddComponent<BillingScript>();
+		controller.AddComponent<AdScript>();
 
 		game.soundC = soundC;
 		game.mainScreen = Make("mainScreen");

@@ -622,6 +622,8 @@ public class GameController : MonoBehaviour {
 
 	IEnumerator MoveScoreScreenIn()
 	{
+		// A game lost soon after a replay must not have its score screen hidden by the replay's slide-out.
+		StopCoroutine("MoveScoreScreenOut");
 		StartCoroutine("CheckVideoAds");
 		if(facebookBtn!=null)
 		{

@@ -78,7 +78,8 @@ namespace UnityEngine
 		public static void Destroy(Object o)
 		{
 			var g = o as GameObject;
-			if (g == null)
+			if (o == null) return;
+			if ((object)g == null)
 			{
 				o.destroyed = true;
 				((Component)o).gameObject.components.Remove((Component)o);
