@@ -1,7 +1,7 @@
 // Stand-in for the Android plug-in: Google Play games services, toasts and immersive mode.
 using UnityEngine;
 
-public enum GPConnectionState { STATE_UNCONFIGURED, STATE_CONNECTED, STATE_CONNECTING, STATE_DISCONNECTED }
+public enum GPConnectionState { STATE_DISCONNECTED, STATE_CONNECTED }
 
 public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {

@@ -8,7 +8,6 @@ namespace UnionAssets.FLE
 {
 	public class CEvent
 	{
-		public string name;
 		public object data;
 	}
 
@@ -23,7 +22,7 @@ namespace UnionAssets.FLE
 
 		public void dispatch(string eventName, object data)
 		{
-			foreach (var l in listeners.Where(l => l.Key == eventName).ToList()) l.Value(new CEvent { name = eventName, data = data });
+			foreach (var l in listeners.Where(l => l.Key == eventName).ToList()) l.Value(new CEvent { data = data });
 		}
 	}
 }

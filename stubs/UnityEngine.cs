@@ -231,7 +231,7 @@ namespace UnityEngine
 
 	public static class AudioListener { public static float volume = 1; }
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal }
 
 	public class Font : Object
 	{
@@ -239,7 +239,7 @@ namespace UnityEngine
 		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { requested += characters; }
 	}
 
-	public enum TextureFormat { RGB24, ARGB32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Object
 	{
@@ -251,8 +251,7 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(float x, float y, float width, float height) { }
 	}
 
 	public struct Vector2
@@ -298,11 +297,11 @@ namespace UnityEngine
 
 	public static class Screen { public static int width = 640, height = 1136; }
 
-	public static class Time { public static float deltaTime, timeScale = 1, time; }
+	public static class Time { public static float deltaTime, timeScale = 1; }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 	public struct Touch { public TouchPhase phase; }
-	public enum KeyCode { None, Backspace, Return, Escape, Space, Menu }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -311,7 +310,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return Host.key == key; }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { Android, IPhonePlayer }
 
 	public static class Application
 	{
@@ -449,7 +448,7 @@ namespace UnityEngine
 			PlayerPrefs.values.Clear();
 			PlayerPrefs.file = null;
 			frameCount = 0;
-			time = Time.time = 0;
+			time = 0;
 			Time.timeScale = AudioListener.volume = 1;
 			quit = touch = false;
 			key = KeyCode.None;
@@ -465,7 +464,6 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = Time.timeScale / 60f;
 			time += Time.deltaTime;
-			Time.time = (float)time;
 			Starts();
 			Each("FixedUpdate");
 			Resume(r => r.wait is WaitForFixedUpdate && r.frame < frameCount);
