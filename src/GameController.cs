@@ -385,6 +385,21 @@ public class GameController : MonoBehaviour {
 				StartAfterExtraBall();
 			}
 		}
+
+		// A first Back press arms quitting for two seconds; a second press inside that window
+		// quits.
+		if(Input.GetKeyDown(KeyCode.Escape))
+		{
+			if(!pressedBack)
+			{
+				StartCoroutine("PressedBackBtn");
+				AndroidToast.ShowToastNotification("Press again to quit");
+			}
+			else
+			{
+				Application.Quit();
+			}
+		}
 	}
 
 	/// <summary>
@@ -400,21 +415,6 @@ public class GameController : MonoBehaviour {
 		if(!pressingRightButton)
 		{
 			rightFlipper.rigidbody2D.AddForce(new Vector2(0,-500));
-		}
-
-		// A first Back press arms quitting for two seconds; a second press inside that window
-		// quits.
-		if(Input.GetKeyDown(KeyCode.Escape))
-		{
-			if(!pressedBack)
-			{
-				StartCoroutine("PressedBackBtn");
-				AndroidToast.ShowToastNotification("Press again to quit");
-			}
-			else
-			{
-				Application.Quit();
-			}
 		}
 	}
 
@@ -571,6 +571,7 @@ public class GameController : MonoBehaviour {
 			soundC.PlaySound("button");
 			if(tex!=null)
 			{
+				Destroy(tex);
 				tex = null;
 			}
 			StartCoroutine("MoveButtonsIn");
@@ -1167,6 +1168,7 @@ public class GameController : MonoBehaviour {
 	{
 		if(tex!=null)
 		{
+			Destroy(tex);
 			tex = null;
 		}
 		StartCoroutine("MoveScoreScreenOut");

@@ -82,7 +82,7 @@ namespace UnityEngine
 			if ((object)g == null)
 			{
 				o.destroyed = true;
-				((Component)o).gameObject.components.Remove((Component)o);
+				if (o is Component) ((Component)o).gameObject.components.Remove((Component)o);
 			}
 			else
 			{
@@ -387,6 +387,7 @@ namespace UnityEngine
 		internal static KeyCode key;
 		static int frameCount;
 		static double time;
+		static long fixedSteps;
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		public static void Print(string line)
@@ -449,6 +450,7 @@ namespace UnityEngine
 			PlayerPrefs.file = null;
 			frameCount = 0;
 			time = 0;
+			fixedSteps = 0;
 			Time.timeScale = AudioListener.volume = 1;
 			quit = touch = false;
 			key = KeyCode.None;
@@ -465,8 +467,12 @@ namespace UnityEngine
 			Time.deltaTime = Time.timeScale / 60f;
 			time += Time.deltaTime;
 			Starts();
-			Each("FixedUpdate");
-			Resume(r => r.wait is WaitForFixedUpdate && r.frame < frameCount);
+			// Physics steps every 0.02 s of game time, as the engine's default: a frame may have none, or more than one.
+			for (; (fixedSteps + 1) * 0.02 <= time + 1e-6; fixedSteps++)
+			{
+				Each("FixedUpdate");
+				Resume(r => r.wait is WaitForFixedUpdate && r.frame < frameCount);
+			}
 			Each("Update");
 			Resume(r => (r.wait == null || r.wait is int) && r.frame < frameCount || r.wait is WaitForSeconds && r.until <= time + 1e-6);
 			Resume(r => r.wait is WaitForEndOfFrame);

@@ -46,20 +46,21 @@ public class JobTests : Play
 	{
 		Start();
 		Rigidbody2D flipper = Scene.Find("leftFlipper").rigidbody2D;
+		// Six frames hold five physics steps.
 		Host.Press(Scene.Find("left"));
 		float v = flipper.velocity.y;
-		Host.Frames(1);
-		Assert.Equal(v - 500, flipper.velocity.y);
+		Host.Frames(6);
+		Assert.Equal(v - 5 * 500, flipper.velocity.y);
 		Tap("start");
 		flipper.transform.position = new Vector3(0, 0, 0);
 		Host.Press(Scene.Find("left"));
 		v = flipper.velocity.y;
-		Host.Frames(3);
-		Assert.Equal(v + 3 * 2500, flipper.velocity.y);
+		Host.Frames(6);
+		Assert.Equal(v + 5 * 2500, flipper.velocity.y);
 		Assert.Equal(new Vector3(-1.452f, -3.723f, 0), flipper.transform.position);
 		Host.Release(Scene.Find("left"));
-		Host.Frames(2);
-		Assert.Equal(v + 3 * 2500 - 1000, flipper.velocity.y);
+		Host.Frames(6);
+		Assert.Equal(v + 5 * 2500 - 5 * 500, flipper.velocity.y);
 	}
 
 	[Fact]
@@ -294,8 +295,13 @@ public class JobTests : Play
 	public void TheBackKeyQuitsWhenPressedTwice()
 	{
 		Start();
-		Host.Key(KeyCode.Escape);
-		Assert.Equal(1, Logged("toast: Press again to quit"));
+		// A press counts in every frame, whether it holds a physics step or not.
+		for (int i = 1; i <= 6; i++)
+		{
+			Host.Seconds(2.1f);
+			Host.Key(KeyCode.Escape);
+			Assert.Equal(i, Logged("toast: Press again to quit"));
+		}
 		Assert.False(Host.quit);
 		Host.Seconds(1.5f);
 		Host.Key(KeyCode.Escape);
