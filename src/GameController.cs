@@ -367,7 +367,7 @@ public class GameController : MonoBehaviour {
 		}
 	}
 
-	IEnumerator bla()
+	IEnumerator CycleColors()
 	{
 		while(true)
 		{
