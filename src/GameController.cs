@@ -688,7 +688,7 @@ public class GameController : MonoBehaviour {
 		{
 			if(GameCenterManager.IsInitialized && Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				GameCenterManager.ReportScore((long)score, "pinball_leaderboard");
+				GameCenterManager.ReportScore(score, "pinball_leaderboard");
 				if(score>=10)
 				{
 					GameCenterManager.SubmitAchievement(100f,"pinball_score10");
